@@ -144,6 +144,7 @@ namespace OutlookAddInNet3Target2007
         private object missing = Type.Missing;
         private DifferdActionManager _updateAction;
         private DifferdActionManager _deleteAction;
+        private System.Windows.Forms.Timer _AddBugFixTimer;
         String _root = @"HKEY_CURRENT_USER\Software\Quavilor\Kies\OutlookAddIn";
         String _sRoot = Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + @"\Samsung\Kies";
 
@@ -154,6 +155,35 @@ namespace OutlookAddInNet3Target2007
         #endregion fields
 
         #region basic_methods
+        void ThisAddIn_Startup(object sender, System.EventArgs e)
+        {
+            Registry.SetValue(_root, "AddInStarted", (object)1
+                              , RegistryValueKind.DWord);
+
+            _sFileNameC = _sRoot + _sFileNameC;
+            _sFileNameU = _sRoot + _sFileNameU;
+
+            _contactFolder = this.Application.Session.GetDefaultFolder(
+                Outlook.OlDefaultFolders.olFolderContacts) as Outlook.Folder;
+            _contactItems = _contactFolder.Items;
+
+            _contactItems.ItemAdd += new Outlook.ItemsEvents_ItemAddEventHandler(ContactItems_ItemAdd);
+            _contactItems.ItemChange += new Outlook.ItemsEvents_ItemChangeEventHandler(ContactItems_ItemChange);
+            _contactItems.ItemRemove += new Outlook.ItemsEvents_ItemRemoveEventHandler(ContactItems_ItemRemove);
+            _contactFolder.BeforeItemMove += new Outlook.MAPIFolderEvents_12_BeforeItemMoveEventHandler(_contactFolder_BeforeItemMove);
+
+            // Changes and deletes are handled once no other has come for 2 seconds.
+            _updateAction = new DifferdActionManager(2000, new DifferdActionManager.differdActionDelegate(DifferdUpdateActionHandler));
+            _deleteAction = new DifferdActionManager(2000, new DifferdActionManager.differdActionDelegate(DifferdDeleteActionHandler));
+
+            GetAllDefaultContacts();
+
+            _AddBugFixTimer = new System.Windows.Forms.Timer();
+            _AddBugFixTimer.Interval = 5000;
+            _AddBugFixTimer.Tick += new EventHandler(_AddBugFixTimer_Tick);
+            _AddBugFixTimer.Start();
+        }
+
         void ThisAddIn_Shutdown(object sender, System.EventArgs e)
         {
             Registry.SetValue(_root, "AddInStarted", (object)0
