@@ -1,6 +1,7 @@
 namespace OutlookAddInNet3Target2007.Tests
 {
     using System;
+    using System.Collections.Generic;
     using System.IO;
     using System.Linq;
     using System.Threading;
@@ -14,6 +15,8 @@ namespace OutlookAddInNet3Target2007.Tests
     public sealed class LoadedAddIn : IDisposable
     {
         public const string Key = @"HKEY_CURRENT_USER\Software\Quavilor\Kies\OutlookAddIn";
+        // A little past ThisAddIn's deferral time (2 s) and its bug-fix timer's interval (5 s).
+        public const int Deferral = 2500, TickInterval = 5500;
         public static readonly string CreateList =
             Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\Samsung\Kies\KiesOLCreateList.txt";
         public static readonly string UpdateList =
@@ -122,7 +125,7 @@ namespace OutlookAddInNet3Target2007.Tests
         }
 
         [Fact]
-        public void ChangedContactIsAppendedToTheUpdateList()
+        public void ChangedContactKeepsItsLatestLineInTheUpdateList()
         {
             Outlook.ContactItem c = null;
             _outlook.Run(() =>
@@ -131,8 +134,56 @@ namespace OutlookAddInNet3Target2007.Tests
                 c.Save();
                 c.CarTelephoneNumber = "010-1";
                 c.Save();
+                c.CarTelephoneNumber = "010-2";
+                c.Save();
+                Assert.Equal(2, File.ReadAllLines(LoadedAddIn.UpdateList).Count(l => l.StartsWith(c.EntryID)));
+                Thread.Sleep(LoadedAddIn.Deferral);
             });
-            Assert.Equal(LoadedAddIn.Line(c, "010-1", ""), File.ReadAllLines(LoadedAddIn.UpdateList).Last());
+            Assert.Equal(new[] { LoadedAddIn.Line(c, "010-2", "") },
+                         File.ReadAllLines(LoadedAddIn.UpdateList).Where(l => l.StartsWith(c.EntryID)));
+        }
+
+        [Fact]
+        public void DeletedContactLeavesBothLists()
+        {
+            Outlook.ContactItem c = null;
+            _outlook.Run(() =>
+            {
+                c = _outlook.NewContact("Jung", "Hana");
+                c.Save();
+                c.RadioTelephoneNumber = "010-5";
+                c.Save();
+                Thread.Sleep(LoadedAddIn.Deferral);
+                c.Delete();
+                Thread.Sleep(LoadedAddIn.Deferral);
+            });
+            Assert.DoesNotContain(c.EntryID, File.ReadAllText(LoadedAddIn.CreateList));
+            Assert.DoesNotContain(c.EntryID, File.ReadAllText(LoadedAddIn.UpdateList));
+        }
+
+        [Fact]
+        public void BugFixTickWritesTheFolderAgainOnlyWhenTheCreateListDisagrees()
+        {
+            Outlook.ContactItem c = null;
+            _outlook.Run(() =>
+            {
+                c = _outlook.NewContact("Yoon", null);
+                c.Save();
+                c.ISDNNumber = "02-7";
+                c.Save();
+                Thread.Sleep(LoadedAddIn.Deferral);
+            });
+            Thread.Sleep(LoadedAddIn.TickInterval);
+            Assert.Contains(c.EntryID, File.ReadAllText(LoadedAddIn.UpdateList));
+
+            File.AppendAllText(LoadedAddIn.CreateList, "NOCONTACT" + Environment.NewLine);
+            Thread.Sleep(LoadedAddIn.TickInterval);
+            Assert.False(File.Exists(LoadedAddIn.UpdateList));
+            Assert.Equal(_outlook.Contacts.Items.Count, File.ReadAllLines(LoadedAddIn.CreateList).Length);
+
+            File.Delete(LoadedAddIn.CreateList);
+            Thread.Sleep(LoadedAddIn.TickInterval);
+            Assert.Equal(_outlook.Contacts.Items.Count, File.ReadAllLines(LoadedAddIn.CreateList).Length);
         }
 
         [Fact]
@@ -140,6 +191,26 @@ namespace OutlookAddInNet3Target2007.Tests
         {
             _outlook.Run(_outlook.AddIn.Unload);
             Assert.Equal(0, Registry.GetValue(LoadedAddIn.Key, "AddInStarted", null));
+        }
+    }
+
+    public class DifferdActionManagerTests
+    {
+        [Fact]
+        public void HandlerRunsOnceWithAllKeysAfterTheLastKeyIsQuiet()
+        {
+            List<string[]> runs = new List<string[]>();
+            DifferdActionManager manager = null;
+            manager = new DifferdActionManager(1000, () => runs.Add(manager.GetActions().Keys.ToArray()));
+            manager.AddActionKey("a");
+            Thread.Sleep(600);
+            manager.AddActionKey("b");
+            manager.AddActionKey("a");
+            Thread.Sleep(600);
+            Assert.Empty(runs);
+            Thread.Sleep(1000);
+            Assert.Equal(new[] { new[] { "a", "b" } }, runs);
+            Assert.Empty(manager.GetActions());
         }
     }
 }

@@ -381,9 +381,9 @@ namespace OutlookAddInNet3Target2007
             int nLineCount = 0;
             int nLast = 0;
             int nLeng = 0;
-            while ((nLeng = str.IndexOf("\r\n", nLast)) != -1)
+            while ((nLeng = str.IndexOf(Environment.NewLine, nLast)) != -1)
             {
-                nLast = nLeng + 2; nLineCount++;
+                nLast = nLeng + Environment.NewLine.Length; nLineCount++;
             }
 
             if (nLineCount != nCount)
@@ -427,11 +427,11 @@ namespace OutlookAddInNet3Target2007
 
                 if (index != -1)
                 {
-                    int InfoLine = sTotal.IndexOf("\r\n", index);
+                    int InfoLine = sTotal.IndexOf(Environment.NewLine, index);
 
                     if (InfoLine != -1)
                     {
-                        sTotal = sTotal.Remove(index, ((InfoLine + 2) - index));
+                        sTotal = sTotal.Remove(index, ((InfoLine + Environment.NewLine.Length) - index));
                     }
                 }
             }
@@ -474,7 +474,7 @@ namespace OutlookAddInNet3Target2007
                 int index = sTotal.IndexOf(strLookKey);
                 if (index != -1)
                 {
-                    int InfoLine = sTotal.IndexOf("\r\n", index);
+                    int InfoLine = sTotal.IndexOf(Environment.NewLine, index);
 
                     if (InfoLine != -1)
                     {
@@ -488,7 +488,7 @@ namespace OutlookAddInNet3Target2007
                             }
                         }
 
-                        sTotal = sTotal.Remove(index, ((InfoLine + 2) - index));
+                        sTotal = sTotal.Remove(index, ((InfoLine + Environment.NewLine.Length) - index));
                     }
                 }
             }
