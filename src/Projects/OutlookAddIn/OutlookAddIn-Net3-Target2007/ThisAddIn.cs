@@ -95,7 +95,7 @@ namespace OutlookAddInNet3Target2007
         [EditorBrowsable(EditorBrowsableState.Never), DebuggerNonUserCode, GeneratedCode("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "10.0.0.0")]
         private void InitializeControls()
         {
-            this.CustomTaskPanes = new CustomTaskPaneCollection((IHostItemProvider) this.ItemProvider, this.HostContext, "CustomTaskPanes", this, "CustomTaskPanes");
+            this.CustomTaskPanes = new CustomTaskPaneCollection(this.ItemProvider, this.HostContext, "CustomTaskPanes", this, "CustomTaskPanes");
         }
 
         [EditorBrowsable(EditorBrowsableState.Never), GeneratedCode("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "10.0.0.0"), DebuggerNonUserCode]
@@ -157,7 +157,7 @@ namespace OutlookAddInNet3Target2007
         #region basic_methods
         void ThisAddIn_Startup(object sender, System.EventArgs e)
         {
-            Registry.SetValue(_root, "AddInStarted", (object)1
+            Registry.SetValue(_root, "AddInStarted", 1
                               , RegistryValueKind.DWord);
 
             _sFileNameC = _sRoot + _sFileNameC;
@@ -186,7 +186,7 @@ namespace OutlookAddInNet3Target2007
 
         void ThisAddIn_Shutdown(object sender, System.EventArgs e)
         {
-            Registry.SetValue(_root, "AddInStarted", (object)0
+            Registry.SetValue(_root, "AddInStarted", 0
                               , RegistryValueKind.DWord);
             return;
         }
@@ -312,10 +312,8 @@ namespace OutlookAddInNet3Target2007
 
                 foreach (object o in _contactItems)
                 {
-                    Microsoft.Office.Interop.Outlook.ContactItem c = null;
-
-                    if (o is Microsoft.Office.Interop.Outlook.ContactItem)
-                        c = o as Microsoft.Office.Interop.Outlook.ContactItem;
+                    Microsoft.Office.Interop.Outlook.ContactItem c =
+                        o as Microsoft.Office.Interop.Outlook.ContactItem;
 
                     if (c == null)
                         sInfo = "NOCONTACT";
@@ -336,7 +334,7 @@ namespace OutlookAddInNet3Target2007
                     sw.Close();
             }
             // IsFirstSync=0 means that Kies needs to get all contacts info a little later.
-            Registry.SetValue(_root, "IsFirstSync", (object)0
+            Registry.SetValue(_root, "IsFirstSync", 0
                               , RegistryValueKind.DWord);
         }
 
