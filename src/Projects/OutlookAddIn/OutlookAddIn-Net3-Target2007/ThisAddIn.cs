@@ -362,26 +362,26 @@ namespace OutlookAddInNet3Target2007
         {
             int nCount = _contactItems.Count;
 
-            StreamReader Read = null;
+            StreamReader sr = null;
             try
             {
-                Read = new System.IO.StreamReader(_sFileNameC);
+                sr = new System.IO.StreamReader(_sFileNameC);
             }
             catch 
             {
-                if( Read != null )
-                    Read.Close();
+                if( sr != null )
+                    sr.Close();
                 return false;
             }
 
-            String str = Read.ReadToEnd();
-            Read.Close();
+            String str = sr.ReadToEnd();
+            sr.Close();
             int nLineCount = 0;
             int nLast = 0;
-            int nLeng = 0;
-            while ((nLeng = str.IndexOf(Environment.NewLine, nLast)) != -1)
+            int nLineEnd = 0;
+            while ((nLineEnd = str.IndexOf(Environment.NewLine, nLast)) != -1)
             {
-                nLast = nLeng + Environment.NewLine.Length; nLineCount++;
+                nLast = nLineEnd + Environment.NewLine.Length; nLineCount++;
             }
 
             if (nLineCount != nCount)
@@ -425,11 +425,11 @@ namespace OutlookAddInNet3Target2007
 
                 if (index != -1)
                 {
-                    int InfoLine = sTotal.IndexOf(Environment.NewLine, index);
+                    int iLineEnd = sTotal.IndexOf(Environment.NewLine, index);
 
-                    if (InfoLine != -1)
+                    if (iLineEnd != -1)
                     {
-                        sTotal = sTotal.Remove(index, ((InfoLine + Environment.NewLine.Length) - index));
+                        sTotal = sTotal.Remove(index, ((iLineEnd + Environment.NewLine.Length) - index));
                     }
                 }
             }
@@ -472,9 +472,9 @@ namespace OutlookAddInNet3Target2007
                 int index = sTotal.IndexOf(strLookKey);
                 if (index != -1)
                 {
-                    int InfoLine = sTotal.IndexOf(Environment.NewLine, index);
+                    int iLineEnd = sTotal.IndexOf(Environment.NewLine, index);
 
-                    if (InfoLine != -1)
+                    if (iLineEnd != -1)
                     {
                         if (bIsUpdate)
                         {
@@ -486,7 +486,7 @@ namespace OutlookAddInNet3Target2007
                             }
                         }
 
-                        sTotal = sTotal.Remove(index, ((InfoLine + Environment.NewLine.Length) - index));
+                        sTotal = sTotal.Remove(index, ((iLineEnd + Environment.NewLine.Length) - index));
                     }
                 }
             }
